@@ -1,0 +1,6 @@
+[System.Serializable]
+public class SaveData
+{
+  public int[] savedUpgrades;
+  public int savedLevel, savedExperience;
+}
