@@ -1,4 +1,4 @@
-// Does Unity's part: builds the scene, runs frames, feeds keys and clicks, prints what the screen shows.
+// Does Unity's part: the scene, frames, keys, clicks and a status line.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -22,7 +22,7 @@ public static class Program
         foreach (var script in GameObject.scene[i].components.OfType<MonoBehaviour>())
           if (script.started != (method == "Start")) {
             script.started = true;
-            script.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(script, null);
+            script.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic)?.Invoke(script, null);
           }
     Input.pressed.Clear();
   }

@@ -1,4 +1,4 @@
-// A plain stand-in for the Unity engine: only what the scripts and the example call.
+// A plain stand-in for the Unity engine.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -28,7 +28,7 @@ namespace UnityEngine
   public class Object
   {
     public static GameObject Instantiate(GameObject original, Vector2 position, Quaternion rotation) {
-      var copy = new GameObject(original.name, original.components.Select(c => (Component)c.MemberwiseClone()).ToArray()) { transform = new() { position = position, rotation = rotation } };
+      var copy = new GameObject(original.name, original.components.Select(c => (Component)c.MemberwiseClone()).ToArray()) { transform = new() { position = position } };
       GameObject.scene.Add(copy);
       return copy;
     }
@@ -64,7 +64,7 @@ namespace UnityEngine
     public static bool GetKey(KeyCode key) => held.Contains(key);
     public static bool GetKeyDown(KeyCode key) => pressed.Contains(key);
   }
-  public static class Random { static System.Random random = new(); public static int Range(int min, int max) => random.Next(min, max); }
+  public static class Random { public static int Range(int min, int max) => System.Random.Shared.Next(min, max); }
   public static class Debug { public static void Log(string message) => Console.WriteLine(message); }
   public static class Application { public static string persistentDataPath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData); }
 }

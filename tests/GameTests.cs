@@ -11,7 +11,6 @@ public class GameTests
   string save = (Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName) + "/SaveData.dat";
   public GameTests() {
     DataHolder.Level = DataHolder.Experience = DataHolder.UpgradesAmount = 0;
-    DataHolder.Upgrades = new int[9];
     Time.timeScale = 1f;
   }
   [Fact]
@@ -19,7 +18,7 @@ public class GameTests
     DataHolder.Level = 1;
     Load();
     var status = Step("escape");
-    Matches("^knight -17.0,1.5 .*time 1, shown ,", status);
+    Matches("^knight -17.0,1.5 idle.*time 1, shown ,", status);
     Equal(3, status.Split("upgrades ")[1].Split(", ").Distinct().Count());
     Step("a 3");
     True(File.Exists(save) && SceneManager.loading == "MenuScene");
@@ -35,11 +34,12 @@ public class GameTests
     DataHolder.Experience = 90;
     DataHolder.Upgrades[8] = 2;
     Load();
-    Contains("score 0/5, slimes 0, time 1, shown statsPanel gates", Step("d 3"));
-    Contains("stamina 0.8", Step("space 0.1"));
+    Matches("run.*score 0/5, slimes 0, time 1, shown statsPanel gates", Step("d 3"));
+    Contains("attack", Step("space"));
+    Contains("stamina 0.8", Step(""));
     Contains("slimes 4", Step("wait 3"));
     for (int i = 0; i < 12; i++) Step("space 1");
-    Matches("time 0, .*upgradeSelectionPanel", Step(""));
+    Contains("time 0, shown statsPanel upgradeSelectionPanel", Step("escape"));
     var knight = GameObject.FindObjectsOfType<Knight>()[0];
     Equal(6f, knight.speed);
     string Stats() => string.Join(" ", typeof(Knight).GetFields().Select(f => f.GetValue(knight)));

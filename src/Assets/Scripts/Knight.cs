@@ -25,8 +25,10 @@ public class Knight : MonoBehaviour
     float step = speed * Time.deltaTime;
     position.x += ((Input.GetKey(KeyCode.D) ? 1 : 0) - (Input.GetKey(KeyCode.A) ? 1 : 0)) * step;
     position.y += ((Input.GetKey(KeyCode.W) ? 1 : 0) - (Input.GetKey(KeyCode.S) ? 1 : 0)) * step;
+    action = position.Equals(transform.position) ? Action.idle : Action.run;
     transform.position = position;
     if (Input.GetKeyDown(KeyCode.Space) && stamina >= attackCost && Time.timeScale == 1f) {
+      action = Action.attack;
       stamina -= attackCost;
       foreach (Enemy enemy in FindObjectsOfType<Enemy>())
         if (Vector2.Distance(enemy.transform.position, position) <= attackRange) enemy.TakeDamage(damage);

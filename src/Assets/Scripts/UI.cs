@@ -80,7 +80,7 @@ public class UI : MonoBehaviour
       SpawnSlimes();
     }
 
-    if (Input.GetKeyDown(KeyCode.Escape) && levelIsPlayed) {
+    if (Input.GetKeyDown(KeyCode.Escape) && levelIsPlayed && !upgradeSelectionPanel.activeInHierarchy) {
       SetPause();
     }
 
