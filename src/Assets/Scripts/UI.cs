@@ -57,9 +57,9 @@ public class UI : MonoBehaviour
   {
     SetUpgrades();
 
-    Vector2 vector = GameObject.Find("Level" + DataHolder.Level.ToString() + "Zone").GetComponent<TilemapRenderer>().bounds.center;
-    Debug.Log(vector.x.ToString()+"////"+vector.y.ToString());
-    knight = Instantiate(knight, vector, Quaternion.identity);
+    Vector2 center = GameObject.Find("Level" + DataHolder.Level.ToString() + "Zone").GetComponent<TilemapRenderer>().bounds.center;
+    Debug.Log(center.x.ToString()+"////"+center.y.ToString());
+    knight = Instantiate(knight, center, Quaternion.identity);
     cam.SetTarget(knight);
     knight.GetComponent<Knight>().uI = this;
 
