@@ -141,8 +141,7 @@ public class UI : MonoBehaviour
         
         var slimeRepeatable = a1.Concat(a2).Concat(a3).Concat(a4);
 
-        var shuffledSlimes = slimeRepeatable.ToArray(); 
-        enemies = new Queue<int>(ShuffleArray(shuffledSlimes));
+        enemies = new Queue<int>(ShuffleArray(slimeRepeatable.ToArray()));
 
         killNumber = 0;
         killNeeded = enemies.Count;
