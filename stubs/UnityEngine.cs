@@ -28,7 +28,7 @@ namespace UnityEngine
   public class Object
   {
     public static GameObject Instantiate(GameObject original, Vector2 position, Quaternion rotation) {
-      var copy = new GameObject(original.name, original.components.Select(c => (Component)c.MemberwiseClone()).ToArray()) { transform = new() { position = position } };
+      var copy = new GameObject(original.name, original.components.Select(c => (Component)c.MemberwiseClone()).ToArray()) { transform = new() { position = position, rotation = rotation } };
       GameObject.scene.Add(copy);
       return copy;
     }
